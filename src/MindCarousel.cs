@@ -131,6 +131,7 @@ public class MindCarousel : MonoBehaviour {
 
 		for (int i = 0; i < buttonS.Count; i++) {
 			buttonS_pos[i] = Quaternion.Euler (0.0f, 0.0f, myarc * (float)i-baseRot) * new Vector3 (300.0f, 0.0f, 0.0f);
+			buttonS [i].transform.localPosition = buttonS_pos [i];
 		}
 
 		// Focus goes to the last button in the list.

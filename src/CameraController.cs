@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class CameraController : MonoBehaviour {
+
+	public void TestResizeCamera(float size)
+	{
+		GetComponent<Camera> ().orthographicSize = size;
+	}
+}
