@@ -160,7 +160,7 @@ public static class Scenes
 			gm.Player = Player("Player", false, 0);
 			gm.targetCursor = Obj("TargetCursor");
 			if (coop) {
-				gm.Player2 = Player("Player2", true, -2);
+				gm.Player2 = Player("Player2", true, -1);
 				gm.targetCursor2 = Obj("TargetCursor2");
 			}
 
