@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using InControl;
 using PixelCrushers.DialogueSystem;
@@ -142,8 +143,8 @@ public static class Scenes
 			guiManager.eventSystem = Events(gui);
 			guiManager.giu_HP = Hud(gui);
 			guiManager.mindCarousel = Obj("Ring", gui).AddComponent<MindCarousel>();
-			guiManager.mindCarousel.buttonS = new System.Collections.Generic.List<GameObject>();
-			guiManager.mindCarousel.buttonS_pos = new System.Collections.Generic.List<Vector3>();
+			guiManager.mindCarousel.buttonS = new List<GameObject>();
+			guiManager.mindCarousel.buttonS_pos = new List<Vector3>();
 			guiManager.upgradeScrPrefab = Prefab("UpgradeScreen");
 			for (int i = 1; i <= 3; i++)
 				Label("Page" + i, guiManager.upgradeScrPrefab, "Upgrades, page " + i);
@@ -219,7 +220,7 @@ public static class Scenes
 		zone.actionButPrefab = Prefab(zone.butName);
 		ActionButRW but = zone.actionButPrefab.AddComponent<ActionButRW>();
 		zone.actionButPrefab.AddComponent<Button>().onClick.AddListener(but.DoIt);
-		but.label = zone.actionButPrefab.AddComponent<Text>();
+		zone.actionButPrefab.AddComponent<Text>();
 		but.button = zone.actionButPrefab;
 	}
 

@@ -10,11 +10,10 @@ public class ActionButRW : MonoBehaviour {
 	public string butName;
 	public CollideAndUseZone ZoneObj;
 	public GameObject button;
-	public Text label;
 
 	public void setText()
 	{
-		label.text = butText;
+		GetComponentInChildren<Text> ().text = butText;
 	}
 
 	public void DoIt()

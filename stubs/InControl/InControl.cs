@@ -132,7 +132,7 @@ namespace InControl
 		public static List<InputDevice> Devices = new List<InputDevice>();
 
 		/// <summary>The device last used, else the first one attached, else InputDevice.Null.</summary>
-		public static InputDevice ActiveDevice { get { return active ?? (Devices.Count > 0 ? Devices[0] : InputDevice.Null); } }
+		public static InputDevice ActiveDevice { get { return Devices.Contains(active) ? active : Devices.Count > 0 ? Devices[0] : InputDevice.Null; } }
 
 		/// <summary>Host side: holds or lets go a control of the device at index.</summary>
 		public static void SetControl(int index, InputControlType control, bool pressed)
