@@ -117,6 +117,7 @@ public static class Scenes
 			Btn("SoundUp", options, () => menu.ChangeVolumeSfx(1));
 			Btn("SoundDown", options, () => menu.ChangeVolumeSfx(-1));
 			menu.volumeSfxLine = Obj("SoundBar", options);
+			Btn("RefreshVolumes", options, menu.RefreshVolumeLines);
 			Btn("Difficulty", options, menu.ChangeDifficulty);
 			menu.textDiff = Label("DifficultyLabel", options, "");
 			Btn("Back", options, menu.ChangeVolumeBack);

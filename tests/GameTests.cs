@@ -214,9 +214,10 @@ public class GameTests
 		Do("key d 190", "pad 1 LeftStickRight 190", "set GameManager.GameManager.expa_Attack1 100");
 		Input.SetKey("space", true);
 		Do("wait 0.02", "pad 1 Action1");
-		Assert.Equal(0, Gm.levelOf_Attack1);
+		int levelAfterTheOtherLetGo = Gm.levelOf_Attack1;
 		Input.SetKey("space", false);
 		Do("wait 0.02");
+		Assert.Equal(0, levelAfterTheOtherLetGo);
 		Assert.Equal(1, Gm.levelOf_Attack1);
 	}
 
