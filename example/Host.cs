@@ -92,8 +92,9 @@ public static class Host
 				Inspect(w[1], w[0] == "set" ? string.Join(" ", w.Skip(2)) : null);
 				break;
 			case "show":
+				EventSystem events = UnityEngine.Object.FindObjectOfType<EventSystem>();
 				foreach (GameObject go in Engine.SceneObjects().Where(g => g.transform.parent == null))
-					Show(go.transform, "");
+					Show(go.transform, "", events == null ? null : events.currentSelectedGameObject);
 				break;
 			default:
 				Console.WriteLine("unknown command: " + w[0] + " (key, pad, mouse, click, wait, set, get, show)");
@@ -149,7 +150,7 @@ public static class Host
 		Console.WriteLine(path + " = " + (owner is Array ? string.Join(", ", ((Array)owner).Cast<object>()) : owner));
 	}
 
-	static void Show(Transform t, string indent)
+	static void Show(Transform t, string indent, GameObject selected)
 	{
 		GameObject go = t.gameObject;
 		if (!go.activeSelf)
@@ -168,11 +169,10 @@ public static class Host
 		Button button = go.GetComponent<Button>();
 		if (button != null)
 			line += button.interactable ? " [button]" : " [button, not interactable]";
-		EventSystem events = UnityEngine.Object.FindObjectOfType<EventSystem>();
-		if (events != null && events.currentSelectedGameObject == go)
+		if (selected == go)
 			line += " <- selected";
 		Console.WriteLine(line);
 		for (int i = 0; i < t.childCount; i++)
-			Show(t.GetChild(i), indent + "  ");
+			Show(t.GetChild(i), indent + "  ", selected);
 	}
 }
