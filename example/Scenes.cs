@@ -153,11 +153,12 @@ public static class Scenes
 			gm.LvlUPPrefab = Prefab("LvlUP");
 			LvlUP lvlUp = gm.LvlUPPrefab.AddComponent<LvlUP>();
 			lvlUp.art = gm.LvlUPPrefab.AddComponent<SpriteRenderer>();
-			foreach (string combo in new[] { "XXB", "XXA", "YXX", "BBA", "XXY", "BXX", "XBB", "XBY" }) {
-				GameObject picture = Prefab("combo_" + combo);
-				picture.AddComponent<SpriteRenderer>();
-				typeof(LvlUP).GetField(combo).SetValue(lvlUp, picture);
-			}
+			foreach (System.Reflection.FieldInfo combo in typeof(LvlUP).GetFields())
+				if (combo.FieldType == typeof(GameObject)) {
+					GameObject picture = Prefab("combo_" + combo.Name);
+					picture.AddComponent<SpriteRenderer>();
+					combo.SetValue(lvlUp, picture);
+				}
 
 			gm.Player = Player("Player", false, 0);
 			gm.targetCursor = Obj("TargetCursor");
