@@ -36,6 +36,7 @@ public class InputController : MonoBehaviour
     /// </summary>
     void OnEnable()
     {
+        if (this.playerInput_pc != null) { return; } // Built on the first enable only, so re-enabling adds no action sets.
         this.playerInput_pc = new PlayerActions();
 
         this.playerInput_pc.butX.AddDefaultBinding(Mouse.LeftButton);

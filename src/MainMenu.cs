@@ -98,7 +98,7 @@ public class MainMenu : MonoBehaviour {
 
 		if (!string.IsNullOrEmpty (lang_PT)) {
 			DialogueManager.SetLanguage (lang_PT);
-			nowLandNum = 0;
+			nowLandNum = System.Array.IndexOf (new string[] { "Default", "es", "zh-CN", "de", "pt-BR", "fr", "ru", "ko" }, lang_PT);
 			textDiff.text = localizedTextTable [CheckDiffText()];
 			return;
 		}
@@ -387,9 +387,8 @@ public class MainMenu : MonoBehaviour {
 
 	IEnumerator QuitAfterFrame()
 	{
-		// Lets the current frame finish before the process is killed.
+		// Lets the current frame finish before the game quits.
 		yield return new WaitForEndOfFrame ();
-		System.Diagnostics.Process.GetCurrentProcess().Kill();
 		Application.Quit ();
 	}
 

@@ -46,11 +46,11 @@ public class MiniGameLine : MiniGameBase
 
 	/// <summary>
 	/// After a press, further presses are ignored until Update sees the marker outside the safe
-	/// zone.
+	/// zone, and all are ignored once maxTryes presses are counted.
 	/// </summary>
 	public void CalcSafeZone()
 	{
-		if (ifStillInZone) {
+		if (ifStillInZone || tryes >= maxTryes) {
 			return;
 		}
 

@@ -174,6 +174,8 @@ public class GameTests
 		}
 		Do("click OK");
 		Assert.Equal("2/3    33.333336%", Text("Tries"));
+		Do("wait 0.02", "click OK", "wait 0.02", "click OK");
+		Assert.Equal("3/3    33.333336%", Text("Tries"));
 	}
 
 	[Fact]

@@ -194,6 +194,7 @@ public class MenuTests
 			example.StandardInput.WriteLine("click Quit");
 			example.StandardInput.Flush();
 			Assert.True(example.WaitForExit(30000));
+			Assert.Equal(0, example.ExitCode);
 		}
 	}
 }
