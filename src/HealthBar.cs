@@ -75,11 +75,8 @@ public class HealthBar : MonoBehaviour
 		}
 
 		int maxPrice = somePrices[someLev+1];
-		int nowExpa = someExpa;
 
-		Vector3 nLScale = new Vector3 (nowExpa / (float)maxPrice, 1.0f, 1.0f);
-
-		someLine.localScale = nLScale;
+		someLine.localScale = new Vector3 (someExpa / (float)maxPrice, 1.0f, 1.0f);
 	}
 
 	// Update is called once per frame
@@ -89,7 +86,7 @@ public class HealthBar : MonoBehaviour
 			return;
 		}
 
-		float nLScale = (float)_character._HealthPlayer.GetCurrentController()._HealthPlayer.CurrentHealth/((float)_character._HealthPlayer.GetCurrentController()._HealthPlayer.MaxHealth);
+		float nLScale = (float)_character._HealthPlayer.GetCurrentController()._HealthPlayer.CurrentHealth/_character._HealthPlayer.GetCurrentController()._HealthPlayer.MaxHealth;
 		Color newBloodColor = new Color (1, 1, 1, 0);
 		// Corners fade in below 30% health, e.g. 0.15 gives alpha 0.5. At zero health they stay
 		// transparent.
@@ -106,8 +103,7 @@ public class HealthBar : MonoBehaviour
 		// amount as the mask.
 		float delt = 754.0f * (1 - nLScale);
 
-		Vector3 bojObj = new Vector3 (basePosX, hp_mask.localPosition.y, 0.0f);
-		hp_mask.localPosition = bojObj + Vector3.left * delt;
+		hp_mask.localPosition = new Vector3 (basePosX, hp_mask.localPosition.y, 0.0f) + Vector3.left * delt;
 		ForegroundSprite.localPosition = new Vector3 (delt, 0.0f, 0.0f);
 
 	}

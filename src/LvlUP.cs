@@ -39,14 +39,14 @@ public class LvlUP : MonoBehaviour {
 	public void SetNewCombo(string someComboName, string someComboName2)
 	{
 		GameObject art = (GameObject)this.GetType().GetField(someComboName).GetValue(this);
-		nowCombo = Instantiate (art, Vector3.zero, art.transform.rotation, transform) as GameObject;
+		nowCombo = Instantiate (art, Vector3.zero, art.transform.rotation, transform);
 		nowCombo.transform.localPosition = new Vector3 (0.0f, 0.0f, 2.0f);
 
 		artC1 = nowCombo.GetComponent<SpriteRenderer>();
 
 		if (someComboName2 != string.Empty) {
 			GameObject art2 = (GameObject)this.GetType ().GetField (someComboName2).GetValue (this);
-			nowCombo2 = Instantiate (art2, Vector3.zero, art2.transform.rotation, transform) as GameObject;
+			nowCombo2 = Instantiate (art2, Vector3.zero, art2.transform.rotation, transform);
 			nowCombo2.transform.localPosition = new Vector3 (0.0f, 0.0f, 2.0f);
 
 			nowCombo.transform.localPosition += Vector3.left * 2;

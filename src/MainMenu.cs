@@ -53,7 +53,7 @@ public class MainMenu : MonoBehaviour {
 		// through it.
 		if (gameSaver == null) {
 
-			gameSaver = (Instantiate (GameSaverObj, Vector3.zero, new Quaternion (0, 0, 0, 0), transform.parent) as GameObject).GetComponent<PixelCrushers.DialogueSystem.GameSaver>();
+			gameSaver = Instantiate (GameSaverObj, Vector3.zero, new Quaternion (0, 0, 0, 0), transform.parent).GetComponent<PixelCrushers.DialogueSystem.GameSaver>();
 
 		}
 	}
@@ -203,9 +203,8 @@ public class MainMenu : MonoBehaviour {
 		RefreshVolumeLines ();
 
 		// Drops data carried over from a previous scene.
-		BetweenSceneData[] somebs_ = FindObjectsOfType<BetweenSceneData> ();
-		foreach (BetweenSceneData bs_ in somebs_)
-			Destroy (bs_.gameObject);
+		foreach (BetweenSceneData carried in FindObjectsOfType<BetweenSceneData> ())
+			Destroy (carried.gameObject);
 
 		checkIfHasSave ();
 	}
@@ -214,9 +213,7 @@ public class MainMenu : MonoBehaviour {
 	{
 
 
-		int somearrrena = PlayerPrefs.GetInt ("IfArenaOpen");
-
-		if (somearrrena != 1) {
+		if (PlayerPrefs.GetInt ("IfArenaOpen") != 1) {
 			arenaBut.interactable = false;
 		}
 

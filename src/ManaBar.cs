@@ -22,9 +22,7 @@ public class ManaBar : MonoBehaviour
 		}
 
 		// Bar width is the mana fraction, e.g. 30 of 60 gives 0.5.
-		float nLScale = (float)GameManager.Instance.manaNow/((float)GameManager.Instance.manaMax);
-
-		ForegroundSprite.localScale =  new Vector3(nLScale, 1.0f, 1.0f);
+		ForegroundSprite.localScale =  new Vector3((float)GameManager.Instance.manaNow/GameManager.Instance.manaMax, 1.0f, 1.0f);
 
 	}
 

@@ -97,7 +97,7 @@ public class MindCarousel : MonoBehaviour {
 			}
 		}
 
-		GameObject Target = Instantiate(someBut, Vector3.zero, transform.rotation) as GameObject;
+		GameObject Target = Instantiate(someBut, Vector3.zero, transform.rotation);
 
 		Target.transform.SetParent (transform, false);
 		Target.transform.localScale = Vector3.one;
@@ -130,7 +130,7 @@ public class MindCarousel : MonoBehaviour {
 		float myarc = 360 / buttonS.Count;
 
 		for (int i = 0; i < buttonS.Count; i++) {
-			buttonS_pos[i] = Quaternion.Euler (0.0f, 0.0f, myarc * (float)i-baseRot) * new Vector3 (300.0f, 0.0f, 0.0f);
+			buttonS_pos[i] = Quaternion.Euler (0.0f, 0.0f, myarc * i-baseRot) * new Vector3 (300.0f, 0.0f, 0.0f);
 			buttonS [i].transform.localPosition = buttonS_pos [i];
 		}
 
