@@ -86,14 +86,14 @@ public class HealthBar : MonoBehaviour
 			return;
 		}
 
-		float nLScale = (float)_character._HealthPlayer.GetCurrentController()._HealthPlayer.CurrentHealth/_character._HealthPlayer.GetCurrentController()._HealthPlayer.MaxHealth;
+		float healthPart = (float)_character._HealthPlayer.GetCurrentController()._HealthPlayer.CurrentHealth/_character._HealthPlayer.GetCurrentController()._HealthPlayer.MaxHealth;
 		Color newBloodColor = new Color (1, 1, 1, 0);
 		// Corners fade in below 30% health, e.g. 0.15 gives alpha 0.5. At zero health they stay
 		// transparent.
-		if (nLScale <= 0.0f) {
+		if (healthPart <= 0.0f) {
 
-		} else if (nLScale <= 0.3f) {
-			newBloodColor = new Color (1, 1, 1, 1 - nLScale / 0.3f);
+		} else if (healthPart <= 0.3f) {
+			newBloodColor = new Color (1, 1, 1, 1 - healthPart / 0.3f);
 		} else
 			newBloodColor = new Color (1, 1, 1, 0);
 
@@ -101,10 +101,10 @@ public class HealthBar : MonoBehaviour
 
 		// Full slide is 754 units, so half health gives 377. The foreground moves back by the same
 		// amount as the mask.
-		float delt = 754.0f * (1 - nLScale);
+		float slide = 754.0f * (1 - healthPart);
 
-		hp_mask.localPosition = new Vector3 (basePosX, hp_mask.localPosition.y, 0.0f) + Vector3.left * delt;
-		ForegroundSprite.localPosition = new Vector3 (delt, 0.0f, 0.0f);
+		hp_mask.localPosition = new Vector3 (basePosX, hp_mask.localPosition.y, 0.0f) + Vector3.left * slide;
+		ForegroundSprite.localPosition = new Vector3 (slide, 0.0f, 0.0f);
 
 	}
 

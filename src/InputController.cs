@@ -25,7 +25,7 @@ public class InputController : MonoBehaviour
     PlayerActions playerInput_pad1;
     PlayerActions playerInput_pad2;
     private bool CHEAT_BUTTONS = false;
-    private string someUpdateTick = "-1";
+    private string lastInputType = "-1";
     private InputDevice inputDevice;
     public int playerNum = 0;
 
@@ -249,12 +249,12 @@ public class InputController : MonoBehaviour
             // it.
             if (
                 playerInput_player_now.LastInputType.ToString()
-                != someUpdateTick
+                != lastInputType
             )
             {
-                someUpdateTick = playerInput_player_now.LastInputType.ToString();
+                lastInputType = playerInput_player_now.LastInputType.ToString();
                 
-                if (someUpdateTick == "MouseBindingSource" || someUpdateTick == "KeyBindingSource" || someUpdateTick == "None")
+                if (lastInputType == "MouseBindingSource" || lastInputType == "KeyBindingSource" || lastInputType == "None")
                 {
                     GameManager.Instance.ifGamepad = false;
                 }
@@ -572,7 +572,7 @@ public class InputController : MonoBehaviour
         cursorDirection.z = Mathf.Clamp(cursorDirection.z, -3f, 3f);
         mouseTargetObj.transform.localPosition = cursorDirection.normalized * 2;
      
-        Vector3 skEnd = cursorDirection.normalized;
+        Vector3 mouseAim = cursorDirection.normalized;
         if (!m_Character_now.ifSecondPlayer)
         {
             // The first player aims with the mouse when no device is active or the stick is at
@@ -580,7 +580,7 @@ public class InputController : MonoBehaviour
             // stick. Both use the raw axes, before they are snapped below.
             if (InControl.InputManager.ActiveDevice.Name == "None" || (v == 0 && h == 0))
             {
-                GameManager.Instance.FreeTargetVector = skEnd.z * Vector3.forward + skEnd.x * Vector3.right;
+                GameManager.Instance.FreeTargetVector = mouseAim.z * Vector3.forward + mouseAim.x * Vector3.right;
             }
             else
             {

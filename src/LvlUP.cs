@@ -38,15 +38,15 @@ public class LvlUP : MonoBehaviour {
 	/// </summary>
 	public void SetNewCombo(string someComboName, string someComboName2)
 	{
-		GameObject art = (GameObject)this.GetType().GetField(someComboName).GetValue(this);
-		nowCombo = Instantiate (art, Vector3.zero, art.transform.rotation, transform);
+		GameObject comboArt = (GameObject)this.GetType().GetField(someComboName).GetValue(this);
+		nowCombo = Instantiate (comboArt, Vector3.zero, comboArt.transform.rotation, transform);
 		nowCombo.transform.localPosition = new Vector3 (0.0f, 0.0f, 2.0f);
 
 		artC1 = nowCombo.GetComponent<SpriteRenderer>();
 
 		if (someComboName2 != string.Empty) {
-			GameObject art2 = (GameObject)this.GetType ().GetField (someComboName2).GetValue (this);
-			nowCombo2 = Instantiate (art2, Vector3.zero, art2.transform.rotation, transform);
+			GameObject comboArt2 = (GameObject)this.GetType ().GetField (someComboName2).GetValue (this);
+			nowCombo2 = Instantiate (comboArt2, Vector3.zero, comboArt2.transform.rotation, transform);
 			nowCombo2.transform.localPosition = new Vector3 (0.0f, 0.0f, 2.0f);
 
 			nowCombo.transform.localPosition += Vector3.left * 2;

@@ -124,9 +124,9 @@ public class MainMenu : MonoBehaviour {
 	/// Meant for steps of +1 or -1. The wrap checks only exactly 8 and below 0, and a larger step
 	/// reaches the default branch.
 	/// </summary>
-	public void ChangeLanguage(int someInt)
+	public void ChangeLanguage(int step)
 	{
-		nowLandNum += someInt;
+		nowLandNum += step;
 
 		if (nowLandNum == 8) {
 			nowLandNum = 0;
@@ -262,10 +262,10 @@ public class MainMenu : MonoBehaviour {
 	{
 		// Fades brightness from 0 to -100 over 1.5 s (-50 at 0.75 s), then waits 2 s before
 		// loading.
-		float somef = 0.0f;
-		while (somef < 1.5f) {
-			gammaScript.brightness = (somef/1.5f)*-100;
-			somef += Time.deltaTime;
+		float fadeTime = 0.0f;
+		while (fadeTime < 1.5f) {
+			gammaScript.brightness = (fadeTime/1.5f)*-100;
+			fadeTime += Time.deltaTime;
 			yield return 0;
 		}
 			
@@ -305,10 +305,10 @@ public class MainMenu : MonoBehaviour {
 
 	IEnumerator GotoNewGame2(string someLevelName)
 	{
-		float somef = 0.0f;
-		while (somef < 1.5f) {
-			gammaScript.brightness = (somef/1.5f)*-100;
-			somef += Time.deltaTime;
+		float fadeTime = 0.0f;
+		while (fadeTime < 1.5f) {
+			gammaScript.brightness = (fadeTime/1.5f)*-100;
+			fadeTime += Time.deltaTime;
 			yield return 0;
 		}
 
@@ -358,10 +358,10 @@ public class MainMenu : MonoBehaviour {
 
 	IEnumerator GotoLoadGame()
 	{
-		float somef = 0.0f;
-		while (somef < 1.5f) {
-			gammaScript.brightness = (somef/1.5f)*-100;
-			somef += Time.deltaTime;
+		float fadeTime = 0.0f;
+		while (fadeTime < 1.5f) {
+			gammaScript.brightness = (fadeTime/1.5f)*-100;
+			fadeTime += Time.deltaTime;
 			yield return 0;
 		}
 
@@ -389,23 +389,23 @@ public class MainMenu : MonoBehaviour {
 		Application.Quit ();
 	}
 
-	public void ChangeVolumeMus(int some)
+	public void ChangeVolumeMus(int step)
 	{
-		float MusVol = SoundManager.Instance.MusicVolume;
+		float musicVolume = SoundManager.Instance.MusicVolume;
 		// Steps of 0.1, clamped to 0..1, e.g. 0.95 plus one step gives 1.
-		MusVol += some * 0.10f;
-		MusVol = Mathf.Clamp(MusVol, 0.0f, 1.0f);
-		SoundManager.Instance.ChangeMusVolume (MusVol);
+		musicVolume += step * 0.10f;
+		musicVolume = Mathf.Clamp(musicVolume, 0.0f, 1.0f);
+		SoundManager.Instance.ChangeMusVolume (musicVolume);
 
 		RefreshVolumeLines ();
 	}
 
-	public void ChangeVolumeSfx(int some)
+	public void ChangeVolumeSfx(int step)
 	{
-		float MusVol = SoundManager.Instance.SfxVolume;
-		MusVol += some * 0.10f;
-		MusVol = Mathf.Clamp(MusVol, 0.0f, 1.0f);
-		SoundManager.Instance.ChangeSfxVolume (MusVol);
+		float sfxVolume = SoundManager.Instance.SfxVolume;
+		sfxVolume += step * 0.10f;
+		sfxVolume = Mathf.Clamp(sfxVolume, 0.0f, 1.0f);
+		SoundManager.Instance.ChangeSfxVolume (sfxVolume);
 		RefreshVolumeLines ();
 	}
 
@@ -447,10 +447,10 @@ public class MainMenu : MonoBehaviour {
 
 	IEnumerator GotoCredits()
 	{
-		float somef = 0.0f;
-		while (somef < 1.5f) {
-			gammaScript.brightness = (somef/1.5f)*-100;
-			somef += Time.deltaTime;
+		float fadeTime = 0.0f;
+		while (fadeTime < 1.5f) {
+			gammaScript.brightness = (fadeTime/1.5f)*-100;
+			fadeTime += Time.deltaTime;
 			yield return 0;
 		}
 

@@ -36,9 +36,9 @@ public class MindCarousel : MonoBehaviour {
 			buttonS [i].SetActive (false);
 		}
 
-		StandaloneInputModule somebutmoduleGO = GUIManager.Instance.eventSystem.gameObject.GetComponent<StandaloneInputModule> ();
-		somebutmoduleGO.horizontalAxis = "UIHorisontalInDialog";
-		somebutmoduleGO.verticalAxis = "UIVerticalInDialog";
+		StandaloneInputModule inputModule = GUIManager.Instance.eventSystem.gameObject.GetComponent<StandaloneInputModule> ();
+		inputModule.horizontalAxis = "UIHorisontalInDialog";
+		inputModule.verticalAxis = "UIVerticalInDialog";
 	}
 
 	public void ShowAllButtons()
@@ -48,38 +48,38 @@ public class MindCarousel : MonoBehaviour {
 			buttonS [i].SetActive (true);
 		}
 
-		StandaloneInputModule somebutmoduleGO = GUIManager.Instance.eventSystem.gameObject.GetComponent<StandaloneInputModule> ();
-		somebutmoduleGO.horizontalAxis = "UIHorisontal";
-		somebutmoduleGO.verticalAxis = "UIVertical";
+		StandaloneInputModule inputModule = GUIManager.Instance.eventSystem.gameObject.GetComponent<StandaloneInputModule> ();
+		inputModule.horizontalAxis = "UIHorisontal";
+		inputModule.verticalAxis = "UIVertical";
 	}
 
 	/// <summary>
 	/// Removes the first button whose butName matches from both lists. An unknown name does
 	/// nothing.
 	/// </summary>
-	public void removeButton(GameObject someBut2, string butName)
+	public void removeButton(GameObject someBut, string butName)
 	{
 
-		GameObject but2;
+		GameObject foundBut;
 
-		but2 = null;
-		int i2 = 0;
+		foundBut = null;
+		int foundNum = 0;
 		for (int i = 0; i < buttonS.Count; i++) {
 			print (butName + "  " + buttonS[i].GetComponent<ActionButRW>().butName);
 			if (buttonS[i].GetComponent<ActionButRW> ().butName == butName) {
-				but2 = buttonS[i];
-				i2 = i;
+				foundBut = buttonS[i];
+				foundNum = i;
 				break;
 			}
 		}
 
-		if (but2 == null)
+		if (foundBut == null)
 			return;
 
-		Destroy (but2);
+		Destroy (foundBut);
 
-		buttonS.RemoveAt (i2);
-		buttonS_pos.RemoveAt (i2);
+		buttonS.RemoveAt (foundNum);
+		buttonS_pos.RemoveAt (foundNum);
 
 		SetStartButPositions ();
 
@@ -91,29 +91,29 @@ public class MindCarousel : MonoBehaviour {
 		// appended while the list has one entry or fewer.
 		int insertNum = 1;
 
-		foreach (GameObject go2 in buttonS) {
-			if (go2.GetComponent<ActionButRW> ().butName == butName) {
+		foreach (GameObject but in buttonS) {
+			if (but.GetComponent<ActionButRW> ().butName == butName) {
 				return;
 			}
 		}
 
-		GameObject Target = Instantiate(someBut, Vector3.zero, transform.rotation);
+		GameObject newBut = Instantiate(someBut, Vector3.zero, transform.rotation);
 
-		Target.transform.SetParent (transform, false);
-		Target.transform.localScale = Vector3.one;
-		Target.transform.rotation = transform.rotation;
+		newBut.transform.SetParent (transform, false);
+		newBut.transform.localScale = Vector3.one;
+		newBut.transform.rotation = transform.rotation;
 
-		ActionButRW zone = Target.GetComponent<ActionButRW> ();
-		zone.butText = butText;
-		zone.butName = butName;
-		zone.setText ();
-		zone.ZoneObj = someObj;
+		ActionButRW actionBut = newBut.GetComponent<ActionButRW> ();
+		actionBut.butText = butText;
+		actionBut.butName = butName;
+		actionBut.setText ();
+		actionBut.ZoneObj = someObj;
 
 		if (insertNum >= buttonS.Count) {
-			buttonS.Add (Target);
+			buttonS.Add (newBut);
 			buttonS_pos.Add (new Vector3 (0.0f, 0.0f, 0.0f));
 		} else {
-			buttonS.Insert (insertNum, Target);
+			buttonS.Insert (insertNum, newBut);
 			buttonS_pos.Insert(insertNum, new Vector3 (0.0f, 0.0f, 0.0f));
 		}
 

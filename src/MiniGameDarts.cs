@@ -31,10 +31,10 @@ public class MiniGameDarts : MiniGameBase
 
 	public void CalcSafeZone()
 	{
-		float someF = 0.0f;
+		float hit = 0.0f;
 		// A throw counts within 33 local units of the centre.
 		if (begunok.transform.localPosition.magnitude < 33.0f) {
-			someF = 1.0f;
+			hit = 1.0f;
 		}
 
 		print (begunok.transform.localPosition.magnitude);
@@ -46,10 +46,10 @@ public class MiniGameDarts : MiniGameBase
 		float h = CrossPlatformInputManager.GetAxis("Horizontal");
 		float v = CrossPlatformInputManager.GetAxis("Vertical");
 
-		Vector3 v3 = v * Vector3.up + h * Vector3.right;
-		v3 = v3.normalized * speed;
+		Vector3 move = v * Vector3.up + h * Vector3.right;
+		move = move.normalized * speed;
 		// Input and drift move the marker per frame, not per second.
-		begunok.transform.position += v3;
+		begunok.transform.position += move;
 
 		begunok.transform.position += m_MoveRandom;
 
