@@ -610,8 +610,8 @@ public class InputController : MonoBehaviour
         // calculate move direction to pass to character
         m_Move = v * Vector3.forward + h * Vector3.right;
         
-            // Fly mode moves the flying object at 8 units per second and skips normal movement.
-            if (GameManager.Instance.ifFlyMode)
+        // Fly mode moves the flying object at 8 units per second and skips normal movement.
+        if (GameManager.Instance.ifFlyMode)
         {
             GameManager.Instance.PlayerFly.transform.position += m_Move * 8 * Time.deltaTime;
             return;
